@@ -18,7 +18,7 @@ namespace Seltetix
         public static void 加减(ref string Txt)
         {
             string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = aa + "[\\+|\\-]" + aa;
+            string bb = "(" + aa + ")([\\+|\\-])(" + aa + ")";
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
@@ -47,7 +47,7 @@ namespace Seltetix
         public static void 乘除(ref string Txt)
         {
             string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = aa + "[\\*|\\/]" + aa;
+            string bb = "((?<![\\d.])" + aa + ")([\\*|\\/])(" + aa + ")";
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
@@ -76,7 +76,7 @@ namespace Seltetix
         static void 比较(ref string Txt)
         {
             string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = aa + "([\\<|\\>]{1}\\=?)" + aa;
+            string bb = "(" + aa + ")([\\<|\\>]{1}\\=?)(" + aa + ")";
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
@@ -179,7 +179,7 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void 括号计算(ref string Txt)
         {
-            string aa = "\\({1}([^\\(^\\)])\\){1}";
+            string aa = "\\({1}([^\\(^\\)]+)\\){1}";
             while (Regex.IsMatch(Txt, aa))
             {
                 var m = Regex.Match(Txt, aa);
@@ -198,7 +198,7 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 括号计算2(ref string Txt)
         {
-            string aa = "\\{{1}([^\\{^\\}])\\}{1}";
+            string aa = "\\{{1}([^\\{^\\}]+)\\}{1}";
             while (Regex.IsMatch(Txt, aa))
             {
                 var m = Regex.Match(Txt, aa);
@@ -272,13 +272,13 @@ namespace Seltetix
             string 公式前 = "";
             string 固定格式 = "";
 
-            string regex = "^([^T]*)[Tt]+{2}([^T]+)"; regex = regex + "[Tt]+{2}" + regex + "([^T]*)$";
-            // Text that does not match the pattern gives "".
+            // The formula runs up to the first TT mark; text with no mark gives "".
+            string regex = "^(.*?)[Tt]{2}";
             if (Regex.IsMatch(txt, regex))
             {
                 var m2 = Regex.Match(txt, regex, RegexOptions.IgnoreCase);
-                公式前 = m2.Value;
-                固定格式 = txt.Substring(m2.Index + 公式前.Length).Trim();
+                公式前 = m2.Groups[1].Value;
+                固定格式 = txt.Substring(m2.Index + m2.Length).Trim();
                 // If no fixed text follows the match, this message is returned instead of "".
                 if (固定格式 == "") return "输出格式后面没有内容";
             }

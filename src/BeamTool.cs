@@ -5,6 +5,7 @@ using System.Linq;
 
 using System.Windows;
 using eBeam;
+using JB_ZJ_B = Seltetix.Beam.E_JB_ZJ;
 using Seltetix;
 using System.Runtime.CompilerServices;
 

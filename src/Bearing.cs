@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using eBeam;
+using JB_ZJ_B = Seltetix.Beam.E_JB_ZJ;
 using System.Runtime.CompilerServices;
 namespace Seltetix
 {

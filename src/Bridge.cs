@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 
 using eBeam;
+using JB_ZJ_B = Seltetix.Beam.E_JB_ZJ;
+using Jiemian = Seltetix.Beam.BeamSection;
+using Gujing = Seltetix.Beam.E_Gujin;
+using YaoJin = Seltetix.Beam.E_Yao;
 using Seltetix;
 using System.Runtime.CompilerServices;
 namespace Seltetix
@@ -59,8 +63,8 @@ namespace Seltetix
         public void SetData()
         {
             TJIN = new List<List<GangLine>>();
-            string Tjin = Ttext;
-            // A blank Ttext falls back to the beam default.
+            string Tjin = TJing;
+            // A blank TJing falls back to the beam default.
             if (string.IsNullOrWhiteSpace(Tjin))
             {
                 Tjin = beam.JiZhu.TJing;

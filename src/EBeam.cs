@@ -1,4 +1,7 @@
 using System;
+using Jiemian = Seltetix.Beam.BeamSection;
+using Gujing = Seltetix.Beam.E_Gujin;
+using YaoJin = Seltetix.Beam.E_Yao;
 
 namespace Seltetix
 {
@@ -95,11 +98,11 @@ namespace Seltetix
             }
             // Values this text does not supply fall back to the beam-wide defaults parsed in the
             // constructor.
-            if (guji.ZJ==0)
+            if (guji.JB.ZJ==0)
             {
                 guji = this.JiZhu.Gujing;
             }
-            if (Jmake.W == 0)
+            if (Jmake.Width == 0)
             {
                 Jmake = this.JiZhu.Jiemian;
             }
@@ -130,9 +133,11 @@ namespace Seltetix
 
         }
 
-        // for computing
+        // Lays the bar rows, walking the chain from the first object added.
         public void Computing()
         {
+            (startObj as Bearing)?.SetData();
+            (startObj as Bridge)?.SetData();
         }
 
 

@@ -2,6 +2,9 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using Jiemian = Seltetix.Beam.BeamSection;
+using Gujing = Seltetix.Beam.E_Gujin;
+using YaoJin = Seltetix.Beam.E_Yao;
 
 namespace Seltetix
 {
@@ -202,7 +205,7 @@ namespace Seltetix
             }
         }
         /// <summary>
-        /// Joins the non-empty parts with single spaces. Stirrups are shown only when JJ is above
+        /// Joins the non-empty parts with single spaces. Stirrups are shown only when JJ1 is above
         /// 0.
         /// </summary>
         public string BString
@@ -210,7 +213,7 @@ namespace Seltetix
             get
             {
                 string st = Jiemian.ToString();
-                if (Gujing.JJ > 0)
+                if (Gujing.JJ1 > 0)
                 {
                     if (st != "")
                     {

@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using SL_JB_ZJ = Seltetix.Beam.E_SL_JB_ZJ;
 
 namespace Seltetix
 {
@@ -31,15 +32,17 @@ namespace Seltetix
         public YuanBao(ref string s,bool del = false)
         {
             // Group 2 is the inner text up to an optional "-digits" tail, and group 3 holds those
-            // digits. The parentheses are required.
+            // digits. Group 4 is the distance, the digits right after the closing parenthesis,
+            // and group 5 the rest. The parentheses are required.
             string Pat = "^(.*)圆宝(?:\\(" + "(.+?)"
                 + "\\s*(?:\\-\\s*(\\d+))"
                 + "?\\))"
-                + "(.*)$";
+                + "(\\d*)(.*)$";
             if (Regex.IsMatch(s, Pat))
             {
                 Match m = Regex.Match(s, Pat);
-                SJZ = new SL_JB_ZJ(m.Groups[2].Value);
+                string sjz = m.Groups[2].Value;
+                SJZ = SL_JB_ZJ.Creator(ref sjz) ?? new SL_JB_ZJ();
                 Width = EString.ToInt(m.Groups[3].Value);
                 Dist = EString.ToInt(m.Groups[4].Value);
                 if (del)

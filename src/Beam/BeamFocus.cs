@@ -146,15 +146,15 @@ namespace Seltetix.Beam
         public static E_Gujin? Creator(ref string txt, bool del = false)
         {
             if (txt == null) return null;
-            const string pt = @"(?:0|(\d+)[cC]?)/(?:0|(\d+)[cC]?)? *(?:lg|＠|@)(\d+)[cC]?";
+            const string pt = @"(?<jb>[DCB])(?<zj>\d+)(?:lg|＠|@)(?:0|(?<jj1>\d+)[cC]?)(?:/(?:0|(?<jj2>\d+)[cC]?)?)? *(?:lg|＠|@)(?<zi>\d+)[cC]?";
             if (Regex.IsMatch(txt, pt))
             {
                 var MAT = Regex.Match(txt, pt);
                 E_JB_ZJ jb = new E_JB_ZJ();
                 jb.JB = MAT.Groups["jb"].Value;
-                jb.ZJ = (double)double.Parse(MAT.Groups["jb"].Value);
-                int jj1 = int.Parse(MAT.Groups["jj1"].Value);
-                int jj2 = int.Parse(MAT.Groups["jj2"].Value);
+                jb.ZJ = (double)double.Parse(MAT.Groups["zj"].Value);
+                int jj1 = EString.ToInt(MAT.Groups["jj1"].Value);
+                int jj2 = EString.ToInt(MAT.Groups["jj2"].Value);
                 int zi = int.Parse(MAT.Groups["zi"].Value);
                 if (del) txt = new Regex(pt).Replace(txt, " ", 1);
                 return new E_Gujin(jb, jj1, jj2, zi);
@@ -247,7 +247,7 @@ namespace Seltetix.Beam
         {
             if (txt == null) return null;
             E_JB jb = (E_JB)0; double zj = 0;
-            const string pt = @"([DCB])(\d+[.]?\d*)";
+            const string pt = @"(?<jb>[DCB])(?<zj>\d+[.]?\d*)";
             if (Regex.IsMatch(txt, pt))
             {
                 var MAT = Regex.Match(txt, pt);
@@ -265,6 +265,11 @@ namespace Seltetix.Beam
             if (ZJ.IsZero) return "";
             return JB.ToString() + ZJ.ToString();
         }
+
+        public static bool operator ==(E_JB_ZJ a, E_JB_ZJ b) { return a.JB == b.JB && a.ZJ == b.ZJ; }
+        public static bool operator !=(E_JB_ZJ a, E_JB_ZJ b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is E_JB_ZJ && this == (E_JB_ZJ)obj; }
+        public override int GetHashCode() { return JB.GetHashCode() * 256 + ZJ.GetHashCode(); }
     }
     public struct E_JB
     {
@@ -302,6 +307,11 @@ namespace Seltetix.Beam
             }
             return "";
         }
+
+        public static bool operator ==(E_JB a, E_JB b) { return a.m_value == b.m_value; }
+        public static bool operator !=(E_JB a, E_JB b) { return a.m_value != b.m_value; }
+        public override bool Equals(object obj) { return obj is E_JB && this == (E_JB)obj; }
+        public override int GetHashCode() { return m_value; }
     }
     public struct E_SL_JB_ZJ
     {
@@ -315,7 +325,7 @@ namespace Seltetix.Beam
         {
             if (txt == null) return null;
             int sl = 0; E_JB jb = (E_JB)0; double zj = 0;
-            const string pt = @"(\d+)(?=[DCB]\d)([DCB])(\d+[.]?\d*)";
+            const string pt = @"(?<sl>\d+)(?=[DCB]\d)(?<jb>[DCB])(?<zj>\d+[.]?\d*)";
             if (Regex.IsMatch(txt, pt))
             {
                 var MAT = Regex.Match(txt, pt);
@@ -395,6 +405,22 @@ namespace Seltetix.Beam
                 if (!value) m_data |= 0x80;
             }
         }
+        /// <summary>
+        /// True when it holds side bars, as YuanBao.IsEmpty is true when it has a width.
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return SL > 0; }
+        }
+
+        /// <summary>
+        /// The text Creator reads back, e.g. "N4-C12GN"; "" without side bars.
+        /// </summary>
+        public override string ToString()
+        {
+            if (SL == 0) return "";
+            return "N" + SL + "-" + JB + (IsG ? "G" : "") + "N";
+        }
     }
     /// <summary>
     /// Stores a diameter in one byte: bits 0–6 hold the whole part (0–127), and bit 7 adds 0.5. For
@@ -441,6 +467,11 @@ namespace Seltetix.Beam
         {
             get { return (m_value & 0x7f) == 0; }
         }
+
+        public static bool operator ==(E_ZJ a, E_ZJ b) { return a.m_value == b.m_value; }
+        public static bool operator !=(E_ZJ a, E_ZJ b) { return a.m_value != b.m_value; }
+        public override bool Equals(object obj) { return obj is E_ZJ && this == (E_ZJ)obj; }
+        public override int GetHashCode() { return m_value; }
     }
     public class BeamJin
     {
