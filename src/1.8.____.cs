@@ -55,7 +55,8 @@ namespace Seltetix
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
-                string C = "";
+                // A zero factor, or a division by zero, gives 0.
+                string C = "0";
 
                 if (A != 0 && B != 0)
                 {
@@ -76,7 +77,7 @@ namespace Seltetix
         static void 比较(ref string Txt)
         {
             string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = "(" + aa + ")([\\<|\\>]{1}\\=?)(" + aa + ")";
+            string bb = "(" + aa + ")([\\<|\\>]{1}\\=?|\\=)(" + aa + ")";
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
@@ -112,8 +113,9 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 比较2(ref string Txt)
         {
-            string aa = "\\{{1}[^\\{\\}],[^\\{\\}]\\}{1}";
-            string bb = aa + "([\\<]{1}\\>)" + aa;
+            // Operands are numbers or the True and False that 比较 writes.
+            string aa = "([\\-|\\+]?\\d+\\.?\\d*|True|False)";
+            string bb = aa + "(or|and|\\||&)" + aa;
             while (Regex.IsMatch(Txt, bb, RegexOptions.IgnoreCase))
             {
                 var m = Regex.Match(Txt, bb, RegexOptions.IgnoreCase);
@@ -121,7 +123,7 @@ namespace Seltetix
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value.ToLower();
                 double B = EString.Val(m.Groups[3].Value);
-                string C = "True";
+                string C = "False";
 
                 switch (Op)
                 {
@@ -146,8 +148,8 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 比较3(ref string Txt)
         {
-            string aa = "\\[[^\\[\\]],[^\\[\\]]\\]";
-            string bb = aa + "(C{1})" + aa;
+            string aa = "\\[([\\-|\\+]?\\d+\\.?\\d*)\\]";
+            string bb = aa + "([CX]{1})" + aa;
             while (Regex.IsMatch(Txt, bb, RegexOptions.IgnoreCase))
             {
                 var m = Regex.Match(Txt, bb, RegexOptions.IgnoreCase);

@@ -294,9 +294,9 @@ namespace Seltetix
                 for (int i = 0; i < arr.Count; i++)
                 {
                     BeamJin lj = ls[arr[i].I];
-                    // Tg is reset before the join test, so a bar not joined here reads 0
-                    // afterwards.
-                    lj.Tg = 0;
+                    // With delTg, Tg is reset before the join test, so a bar not joined here
+                    // reads 0 afterwards. Without it a bar joined earlier keeps its mark.
+                    if (delTg) lj.Tg = 0;
                     if (arr[i].isZero)
                     {
                         // isZero entries have no partner. They are removed and i steps back, so
@@ -719,8 +719,8 @@ namespace Seltetix
                         BeamJin q1 = ls[i][j];
                         if (q1.Tg == 0 || con)
                         {
-                            // Left bars with SB set keep their end X.
-                            if (!q1.SB)
+                            // Left bars with EB set keep their end X.
+                            if (!q1.EB)
                             {
                                 q1.EX += Rmao(q1);
                             }

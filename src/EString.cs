@@ -27,10 +27,11 @@ namespace Seltetix
         }
 
         /// <summary>
-        /// The number of a text that Formula's patterns matched.
+        /// The number of a text that Formula's patterns matched; the True that 比较 writes is 1.
         /// </summary>
         public static double Val(string s)
         {
+            if (string.Equals(s, "True", StringComparison.OrdinalIgnoreCase)) return 1;
             return ToDouble(s);
         }
 

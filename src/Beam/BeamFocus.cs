@@ -47,8 +47,8 @@ namespace Seltetix.Beam
         public static BeamJinFormat? Extract(ref string in_str, bool del)
         {
             const string m = @"\d{1,2}";
-            const string one = @" *(?:\/ *|-)?(" + m + @"[CBcb])?(" + m + @"\/" + m + @"\/?|@:[^ \/+-]*\/?|@ |\/)? *";
-            const string mm = @"((?:" + m + ")?[CBcb]" + one + "|(?:" + m + ")[CBcb]|" + one + ")";
+            const string one = @" *(?<S>\/ *|-)?(" + m + @"[CBcb])?(?<L>" + m + @"\/" + m + @"\/?|@:[^ \/+-]*\/?|@ |\/)? *";
+            const string mm = @"((?:" + m + ")?(?<BT>[CBcb])" + one + "|(?:" + m + ")(?<BT>[CBcb])|" + one + ")";
             // A match must start after spaces or at the string start, and must be followed by
             // spaces or the string end. The lookahead leaves the trailing space in place.
             const string format =
@@ -362,7 +362,7 @@ namespace Seltetix.Beam
         public static E_Yao? Creator(ref string txt, bool del = false)
         {
             const string pt1 = @"(?:N(?<sl>\d+)(?:-(?<jb>[DCB])(?<zj>\d+))(?<isg>G)?)";
-            const string pt2 = @"([GN])";
+            const string pt2 = @"([GN]?)";
             const string pt = @" *" + pt1 + pt2 + @" *";
             if (txt == null) return null;
             if (Regex.IsMatch(txt, pt))
@@ -492,7 +492,7 @@ namespace Seltetix.Beam
         private int Pai;
         public Portrait(string txt, int pa, BeamJinType t)
         {
-            const string JP = @"Φ?((?:(?:\d+-)?[DCB]?\d+?-)+)";
+            const string JP = @"Φ?(\d+)-?([DCB]?)(\d+)";
 
             List<BeamJin> buf = new List<BeamJin>();
             // Each pass replaces the first match with a space, so the loop ends once no group is
@@ -512,6 +512,7 @@ namespace Seltetix.Beam
                     buf.Add(new BeamJin(jb, 0, 100, t));
                 }
             }
+            JinS = buf.ToArray();
             Pai = pa;
         }
     }

@@ -85,13 +85,23 @@ public class BeamToolTests
     }
 
     [Fact]
+    public void ALeftBarJoinedToTheCentreIsNotJoinedAgain()
+    {
+        var ls = Lay(0, 2000, Row(2, 25));
+        BeamTool.ConnectCentral(ls, Lay(2000, 4000, Row(2, 25)), null, 100, 500, (j, b) => 0);
+        BeamTool.ConnectCentral(ls, null, Lay(4000, 6000, Row(3, 25)), 100, 500, (j, b) => 0);
+        Assert.All(ls[0], j => Assert.Equal(4000, j.EX));
+    }
+
+    [Fact]
     public void ConnectCrossDoesNotJoinAcrossABend()
     {
         var ls = Lay(0, 6000, Row(2, 25));
         var rs = Lay(6400, 12000, Row(2, 25));
         ls[0][0].EB = true;
         BeamTool.ConnectCross(ls, rs, 100, 500, 100, 500, j => 500, j => 600);
-        Assert.Equal(6500, ls[0][0].EX);
+        // The bent end takes no anchorage.
+        Assert.Equal(6000, ls[0][0].EX);
         Assert.Equal(5800, rs[0][0].SX);
         Assert.Equal(12000, ls[0][1].EX);
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Seltetix;
 using Seltetix.Beam;
 using Xunit;
@@ -59,7 +60,7 @@ public class ParsingTests
     }
 
     [Fact]
-    public void BeamFocusReadsSectionStirrupsAndSideBars()
+    public void BeamFocusReadsSectionStirrupsSideBarsAndBars()
     {
         var f = new BeamFocus("300x600 C10@100/200@2c N4-C12GN");
         Assert.Equal("300×600", f.Section.ToString());
@@ -67,6 +68,15 @@ public class ParsingTests
         Assert.Equal(new[] { 100, 200, 2 }, new[] { f.Gujin.JJ1, f.Gujin.JJ2, f.Gujin.ZI });
         Assert.Equal(4, f.Yao.SL);
         Assert.True(f.Yao.IsG);
+        string y = "N4-C12G";
+        Assert.True(E_Yao.Creator(ref y).Value.IsG);
+        string b = "B4/2";
+        var jin = BeamFocus.Extract(ref b, true).Value;
+        Assert.Equal('B', jin.BT);
+        Assert.Equal("4/2", jin.Data);
+        var p = new Portrait("2C25 1C22", 1, BeamJinType.MianJin);
+        var bars = (BeamJin[])typeof(Portrait).GetField("JinS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p);
+        Assert.Equal(new[] { "C25", "C25", "C22" }, bars.Select(j => j.JB.ToString()));
     }
 
     [Fact]
