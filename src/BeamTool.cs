@@ -155,7 +155,7 @@ namespace Seltetix
             else
             {
                 // Holds the previous left bar's raw tI for the duplicate check below.
-                int oldBI = -1;
+                int oldTI = -1;
                 //匹配左侧托角 右侧托角
                 for (int i = 0; i < ls.Count; i++)
                 {
@@ -211,7 +211,7 @@ namespace Seltetix
                         BeamPai bJoin = outArr[i - 1];//前一个的结果
 
                         //如果前一个结果已经匹配 左侧托角位置为下个构件
-                        if (tI > -1 && tI == oldBI)
+                        if (tI > -1 && tI == oldTI)
                             tI = -1;
                         //如果 下面匹配的编号为前一个构件上面匹配的编号 前一个的上面不匹配它
                         if (bI > -1 && bI == bJoin.tI)
@@ -221,7 +221,7 @@ namespace Seltetix
                             outArr[i - 1] = bJoin;
                         }
                     }
-                    oldBI = pI;
+                    oldTI = pI;
                     // t and b are the vertical gaps to the two candidates, 0 when there is none.
                     double t = tI == -1 ? 0.0 : Math.Abs(lj.EY - rs[tI].SY);
                     double b = bI == -1 ? 0.0 : Math.Abs(lj.EY - rs[bI].SY);

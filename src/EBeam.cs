@@ -87,12 +87,12 @@ namespace Seltetix
              }
 
 
-            if (!LAG.IsEmpty)
+            if (!LAG.IsSet)
             {
                 LAG = this.JiZhu.Lagou;
             }
 
-            if (!YaoJ.IsEmpty)
+            if (!YaoJ.IsSet)
             {
                 YaoJ = this.JiZhu.YaoJin;
             }

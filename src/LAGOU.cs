@@ -23,16 +23,16 @@ namespace Seltetix
         }
 
         /// <summary>
-        /// True when it holds ties, as YuanBao.IsEmpty is true when it has a width.
+        /// True when it holds ties.
         /// </summary>
-        public bool IsEmpty
+        public bool IsSet
         {
             get { return !JB.ZJ.IsZero; }
         }
 
         public override string ToString()
         {
-            if (!IsEmpty) return "";
+            if (!IsSet) return "";
             return "拉钩" + JB + "@" + JJ;
         }
     }

@@ -135,7 +135,7 @@ namespace Seltetix
             while (true)
             {
                 YuanBao rd = new YuanBao(ref s, true);
-                if (!rd.IsEmpty)
+                if (!rd.IsSet)
                 {
                     break;
                 }
@@ -229,7 +229,7 @@ namespace Seltetix
                     }
                     st += Bjing;
                 }
-                if (YaoJin.IsEmpty)
+                if (YaoJin.IsSet)
                 {
                     if (st != "")
                     {
@@ -238,7 +238,7 @@ namespace Seltetix
                     st += YaoJin.ToString();
                 }
 
-                if (Lagou.IsEmpty)
+                if (Lagou.IsSet)
                 {
                     if (st != "")
                     {
@@ -256,7 +256,7 @@ namespace Seltetix
         /// </summary>
         public void AddYuanBao(YuanBao ya)
         {
-            if (!ya.IsEmpty || this.Length < ya.Width)
+            if (!ya.IsSet || this.Length < ya.Width)
             {
                 return;
             }

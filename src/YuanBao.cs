@@ -58,7 +58,7 @@ namespace Seltetix
                 Dist = 0;
             }
         }
-        public bool IsEmpty
+        public bool IsSet
         {
             get
             {

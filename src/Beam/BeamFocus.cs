@@ -406,9 +406,9 @@ namespace Seltetix.Beam
             }
         }
         /// <summary>
-        /// True when it holds side bars, as YuanBao.IsEmpty is true when it has a width.
+        /// True when it holds side bars.
         /// </summary>
-        public bool IsEmpty
+        public bool IsSet
         {
             get { return SL > 0; }
         }
