@@ -31,7 +31,7 @@ namespace Seltetix
         /// </summary>
         public void AddBearing(uint len, string ltext,string rtext)
         {
-            if (endObj != null && endObj is Bearing)
+            if (endObj is Bearing)
             {
                 return;
             }
@@ -55,7 +55,7 @@ namespace Seltetix
         // 橋脚作成。
         public void AddBridge(uint len, string ttext,string btext, int move)
         {
-            if (endObj != null && endObj is Bridge)
+            if (endObj is Bridge)
             {
                 return;
             }

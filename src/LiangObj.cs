@@ -176,7 +176,7 @@ namespace Seltetix
             get
             {
                 // Top text is hidden while there is no left neighbour.
-                if (Lobj==null || Lobj== null)
+                if (Lobj==null)
                 {
                     return "";
                 }
