@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using System.Windows;
 using eBeam;
 using JB_ZJ_B = Seltetix.Beam.E_JB_ZJ;
-using Seltetix;
 using System.Runtime.CompilerServices;
 
 namespace Seltetix
@@ -871,7 +869,7 @@ namespace Seltetix
 
                 for (int i = pj - 1; i > 0; i--)
                 {
-                    if (zi == 0 && isFa != false)
+                    if (zi == 0 && isFa)
                     {
                         outArr[i] = 0;
                         outArr[pj + 1] = 0;
@@ -898,7 +896,7 @@ namespace Seltetix
 
                 for (int i = zj; i > 0; i--)
                 {
-                    if (zi == 0 && isFa != false)
+                    if (zi == 0 && isFa)
                     {
                         outArr[i] = 0;
                         outArr[yj] = 0;

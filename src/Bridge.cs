@@ -5,7 +5,6 @@ using JB_ZJ_B = Seltetix.Beam.E_JB_ZJ;
 using Jiemian = Seltetix.Beam.BeamSection;
 using Gujing = Seltetix.Beam.E_Gujin;
 using YaoJin = Seltetix.Beam.E_Yao;
-using Seltetix;
 using System.Runtime.CompilerServices;
 namespace Seltetix
 {

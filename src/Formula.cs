@@ -1,4 +1,3 @@
-using System.IO.Pipes;
 using System.Text.RegularExpressions;
 
 #pragma warning disable 612,618
@@ -22,7 +21,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
-                var s = m.Value;
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -51,7 +49,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
-                var s = m.Value;
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -81,7 +78,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, bb))
             {
                 var m = Regex.Match(Txt, bb);
-                var s = m.Value;
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -119,7 +115,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, bb, RegexOptions.IgnoreCase))
             {
                 var m = Regex.Match(Txt, bb, RegexOptions.IgnoreCase);
-                var s = m.Value;
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value.ToLower();
                 double B = EString.Val(m.Groups[3].Value);
@@ -185,7 +180,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, aa))
             {
                 var m = Regex.Match(Txt, aa);
-                var s = m.Value;
                 string H = m.Groups[1].Value;
                 乘除(ref H);
                 加减(ref H);
@@ -204,7 +198,6 @@ namespace Seltetix
             while (Regex.IsMatch(Txt, aa))
             {
                 var m = Regex.Match(Txt, aa);
-                var s = m.Value;
                 string H = m.Groups[1].Value;
                 乘除(ref H);
                 加减(ref H);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using System.Windows.Forms;
 
 namespace Seltetix.Beam
 {
@@ -109,7 +108,6 @@ namespace Seltetix.Beam
             if (Regex.IsMatch(txt, Pattern))
             {
                 var mc = Regex.Match(txt, Pattern);
-                var rMat = mc.Value;
                 w = int.Parse(mc.Groups[1].Value); // MxN & M×N
                 h = int.Parse(mc.Groups[2].Value);
                 if (mc.Groups[3].Value != "") h2 = int.Parse(mc.Groups[3].Value); // / Y
@@ -152,7 +150,7 @@ namespace Seltetix.Beam
                 var MAT = Regex.Match(txt, pt);
                 E_JB_ZJ jb = new E_JB_ZJ();
                 jb.JB = MAT.Groups["jb"].Value;
-                jb.ZJ = (double)double.Parse(MAT.Groups["zj"].Value);
+                jb.ZJ = double.Parse(MAT.Groups["zj"].Value);
                 int jj1 = EString.ToInt(MAT.Groups["jj1"].Value);
                 int jj2 = EString.ToInt(MAT.Groups["jj2"].Value);
                 int zi = int.Parse(MAT.Groups["zi"].Value);
@@ -171,7 +169,7 @@ namespace Seltetix.Beam
         /// </summary>
         public int JJ1
         {
-            get { return (int)m_data1 & 0x1ff; }
+            get { return m_data1 & 0x1ff; }
             set
             {
                 value &= 0x1ff;
@@ -257,7 +255,7 @@ namespace Seltetix.Beam
             }
             // Returns null unless both a grade letter and a non-zero diameter were read.
             if ((int)jb == 0 || zj == 0) return null;
-            return new E_JB_ZJ((int)jb, (double)zj);
+            return new E_JB_ZJ((int)jb, zj);
         }
 
         public override string ToString()
@@ -335,7 +333,7 @@ namespace Seltetix.Beam
                 if (del) txt = new Regex(pt).Replace(txt, " ", 1);
             }
             if (sl == 0 || (int)jb == 0 || zj == 0) return null;
-            return new E_SL_JB_ZJ(sl, (int)jb, (double)zj);
+            return new E_SL_JB_ZJ(sl, (int)jb, zj);
         }
 
         public override string ToString()
@@ -370,9 +368,9 @@ namespace Seltetix.Beam
                 var MAT = Regex.Match(txt, pt);
                 E_JB_ZJ jb = new E_JB_ZJ();
                 jb.JB = MAT.Groups["jb"].Value;
-                jb.ZJ = (int)int.Parse(MAT.Groups["zj"].Value);
+                jb.ZJ = int.Parse(MAT.Groups["zj"].Value);
                 int sl = int.Parse(MAT.Groups["sl"].Value);
-                bool isg = MAT.Groups["isg"].Value == "G" ? true : false;
+                bool isg = MAT.Groups["isg"].Value == "G";
                 if (del) txt = new Regex(pt).Replace(txt, " ", 1);
                 return new E_Yao(jb, sl, isg);
             }

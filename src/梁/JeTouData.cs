@@ -26,7 +26,7 @@ namespace Seltetix.梁
             JType = (uint)value >> 29;
             uint l = (uint)value >> 16;
             l = l & 0x1FFF;
-            uint ps = (uint)l >> 12;
+            uint ps = l >> 12;
             Length = ((int)l & 0xFFF);
             if (ps == 1)
             {
