@@ -530,13 +530,13 @@ namespace Seltetix
             {
                 // Records end positions before the right join. An EX that has not grown by at
                 // least 1 is taken as unjoined and extended by Daje.
-                double[] outArr = cs.Select(j => j.EX).ToArray();
+                double[] oldEX = cs.Select(j => j.EX).ToArray();
 
 
                 ConnectBeamJoinS(cs, rs, by, ty, by, ty, false);
                 for (int i = 0; i < cs.Count; i++)
                 {
-                    if (cs[i].EX < outArr[i] + 1.0)
+                    if (cs[i].EX < oldEX[i] + 1.0)
                     {
                         cs[i].EX += Daje(cs[i], cs[i].EB);
                     }

@@ -16,11 +16,11 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void 加减(ref string Txt)
         {
-            string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = "(" + aa + ")([\\+|\\-])(" + aa + ")";
-            while (Regex.IsMatch(Txt, bb))
+            string num = "[\\-|\\+]?\\d+\\.?\\d*";
+            string expr = "(" + num + ")([\\+|\\-])(" + num + ")";
+            while (Regex.IsMatch(Txt, expr))
             {
-                var m = Regex.Match(Txt, bb);
+                var m = Regex.Match(Txt, expr);
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -38,17 +38,17 @@ namespace Seltetix
 
                 // Only the first occurrence is replaced on each pass, so operations run from left
                 // to right.
-                Txt = new Regex(bb).Replace(Txt, C, 1);
+                Txt = new Regex(expr).Replace(Txt, C, 1);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void 乘除(ref string Txt)
         {
-            string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = "((?<![\\d.])" + aa + ")([\\*|\\/])(" + aa + ")";
-            while (Regex.IsMatch(Txt, bb))
+            string num = "[\\-|\\+]?\\d+\\.?\\d*";
+            string expr = "((?<![\\d.])" + num + ")([\\*|\\/])(" + num + ")";
+            while (Regex.IsMatch(Txt, expr))
             {
-                var m = Regex.Match(Txt, bb);
+                var m = Regex.Match(Txt, expr);
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -67,17 +67,17 @@ namespace Seltetix
                             break;
                     }
                 }
-                Txt = new Regex(bb).Replace(Txt, C, 1);
+                Txt = new Regex(expr).Replace(Txt, C, 1);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 比较(ref string Txt)
         {
-            string aa = "[\\-|\\+]?\\d+\\.?\\d*";
-            string bb = "(" + aa + ")([\\<|\\>]{1}\\=?|\\=)(" + aa + ")";
-            while (Regex.IsMatch(Txt, bb))
+            string num = "[\\-|\\+]?\\d+\\.?\\d*";
+            string expr = "(" + num + ")([\\<|\\>]{1}\\=?|\\=)(" + num + ")";
+            while (Regex.IsMatch(Txt, expr))
             {
-                var m = Regex.Match(Txt, bb);
+                var m = Regex.Match(Txt, expr);
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value;
                 double B = EString.Val(m.Groups[3].Value);
@@ -103,18 +103,18 @@ namespace Seltetix
                         break;
                 }
 
-                Txt = new Regex(bb).Replace(Txt, C, 1);
+                Txt = new Regex(expr).Replace(Txt, C, 1);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 比较2(ref string Txt)
         {
             // Operands are numbers or the True and False that 比较 writes.
-            string aa = "([\\-|\\+]?\\d+\\.?\\d*|True|False)";
-            string bb = aa + "(or|and|\\||&)" + aa;
-            while (Regex.IsMatch(Txt, bb, RegexOptions.IgnoreCase))
+            string operand = "([\\-|\\+]?\\d+\\.?\\d*|True|False)";
+            string expr = operand + "(or|and|\\||&)" + operand;
+            while (Regex.IsMatch(Txt, expr, RegexOptions.IgnoreCase))
             {
-                var m = Regex.Match(Txt, bb, RegexOptions.IgnoreCase);
+                var m = Regex.Match(Txt, expr, RegexOptions.IgnoreCase);
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value.ToLower();
                 double B = EString.Val(m.Groups[3].Value);
@@ -136,18 +136,18 @@ namespace Seltetix
                         break;
                 }
 
-                Txt = new Regex(bb, RegexOptions.IgnoreCase).Replace(Txt, C, 1);
+                Txt = new Regex(expr, RegexOptions.IgnoreCase).Replace(Txt, C, 1);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 比较3(ref string Txt)
         {
-            string aa = "\\[([\\-|\\+]?\\d+\\.?\\d*)\\]";
-            string bb = aa + "([CX]{1})" + aa;
-            while (Regex.IsMatch(Txt, bb, RegexOptions.IgnoreCase))
+            string num = "\\[([\\-|\\+]?\\d+\\.?\\d*)\\]";
+            string expr = num + "([CX]{1})" + num;
+            while (Regex.IsMatch(Txt, expr, RegexOptions.IgnoreCase))
             {
-                var m = Regex.Match(Txt, bb, RegexOptions.IgnoreCase);
+                var m = Regex.Match(Txt, expr, RegexOptions.IgnoreCase);
                 double A = EString.Val(m.Groups[1].Value);
                 string Op = m.Groups[2].Value.ToLower();
                 double B = EString.Val(m.Groups[3].Value);
@@ -165,7 +165,7 @@ namespace Seltetix
                         break;
                 }
 
-                Txt = new Regex(bb, RegexOptions.IgnoreCase).Replace(Txt, C, 1);
+                Txt = new Regex(expr, RegexOptions.IgnoreCase).Replace(Txt, C, 1);
             }
         }
 
@@ -176,16 +176,16 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void 括号计算(ref string Txt)
         {
-            string aa = "\\({1}([^\\(^\\)]+)\\){1}";
-            while (Regex.IsMatch(Txt, aa))
+            string pattern = "\\({1}([^\\(^\\)]+)\\){1}";
+            while (Regex.IsMatch(Txt, pattern))
             {
-                var m = Regex.Match(Txt, aa);
+                var m = Regex.Match(Txt, pattern);
                 string H = m.Groups[1].Value;
                 乘除(ref H);
                 加减(ref H);
                 比较3(ref H);
 
-                Txt = new Regex(aa).Replace(Txt, H, 1);
+                Txt = new Regex(pattern).Replace(Txt, H, 1);
             }
         }
         /// <summary>
@@ -194,17 +194,17 @@ namespace Seltetix
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void 括号计算2(ref string Txt)
         {
-            string aa = "\\{{1}([^\\{^\\}]+)\\}{1}";
-            while (Regex.IsMatch(Txt, aa))
+            string pattern = "\\{{1}([^\\{^\\}]+)\\}{1}";
+            while (Regex.IsMatch(Txt, pattern))
             {
-                var m = Regex.Match(Txt, aa);
+                var m = Regex.Match(Txt, pattern);
                 string H = m.Groups[1].Value;
                 乘除(ref H);
                 加减(ref H);
                 比较(ref H);
                 比较2(ref H);
                 比较3(ref H);
-                Txt = new Regex(aa).Replace(Txt, H, 1);
+                Txt = new Regex(pattern).Replace(Txt, H, 1);
             }
         }
         /// <summary>对表达式txt传参m计算，参数m成对出现：参数名，参数值</summary>
