@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 
 #pragma warning disable 612,618
-#pragma warning disable 0219
 #pragma warning disable 1591
 #pragma warning disable 1572
 #pragma warning disable 1573
