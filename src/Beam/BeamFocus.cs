@@ -48,10 +48,11 @@ namespace Seltetix.Beam
             const string m = @"\d{1,2}";
             const string one = @" *(?<S>\/ *|-)?(" + m + @"[CBcb])?(?<L>" + m + @"\/" + m + @"\/?|@:[^ \/+-]*\/?|@ |\/)? *";
             const string mm = @"((?:" + m + ")?(?<BT>[CBcb])" + one + "|(?:" + m + ")(?<BT>[CBcb])|" + one + ")";
-            // A match must start after spaces or at the string start, and must be followed by
-            // spaces or the string end. The lookahead leaves the trailing space in place.
+            // A match must start after spaces or at the string start, hold at least one character
+            // that is not a space, and be followed by spaces or the string end. The lookahead
+            // leaves the trailing space in place.
             const string format =
-                @"(?: +|^)(?:" + one + mm + "|" + mm + one + "|" + mm + ")(?= +|$)";
+                @"(?: +|^)(?=\S)(?:" + one + mm + "|" + mm + one + "|" + mm + ")(?= +|$)";
 
             BeamJinFormat rtn = new BeamJinFormat();
 

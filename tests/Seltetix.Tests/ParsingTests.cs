@@ -74,6 +74,20 @@ public class ParsingTests
         var jin = BeamFocus.Extract(ref b, true).Value;
         Assert.Equal('B', jin.BT);
         Assert.Equal("4/2", jin.Data);
+        // Only a group that holds some text is read.
+        foreach (var txt in new[] { "300x600 C10@100/200@2c N4-C12GN", "300x600", "" })
+        {
+            var none = new BeamFocus(txt);
+            Assert.True(none.UpperJin == null && none.BottomJin == null, txt);
+        }
+        var bottom = new BeamFocus("300x600 B4/2");
+        Assert.True(bottom.UpperJin == null && bottom.BottomJin != null);
+        var both = new BeamFocus("300x600 C10@100/200@2c C2/2 B4/2");
+        Assert.True(both.UpperJin != null && both.BottomJin != null);
+        var upper = new BeamFocus("4/2");
+        Assert.True(upper.UpperJin != null && upper.BottomJin == null);
+        string blank = "  ";
+        Assert.Null(BeamFocus.Extract(ref blank, true));
         var p = new Portrait("2C25 1C22", 1, BeamJinType.MianJin);
         var bars = (BeamJin[])typeof(Portrait).GetField("JinS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p);
         Assert.Equal(new[] { "C25", "C25", "C22" }, bars.Select(j => j.JB.ToString()));
